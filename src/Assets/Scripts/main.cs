@@ -157,6 +157,7 @@ public class main : MonoBehaviour {
 		current_wave = 0;
 
 		LoadLevelxml();
+		if (!string.IsNullOrEmpty(url_xml)) StartCoroutine(loadurl(url_xml));
 		
 		if (human_scale == 0)
 			human_scale = 1;
@@ -328,7 +329,7 @@ public class main : MonoBehaviour {
 			game.happybar = 0;
 			old_green_time = Time.time + 10;
 			green.SetActive(true);
-			green.SendMessage("start",10f);
+			green.SendMessage("start",10);
 
 		}
 
