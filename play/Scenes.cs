@@ -258,7 +258,7 @@ public static class Scenes
             cards.Add(Card("car", id, true, new[] { 2000 + 1000 * Array.IndexOf(cars, id) }));
         foreach (int id in new[] { 8, 9, 10, 11, 15 })
             cards.Add(Card("human", id, true, new[] { 1500 + 250 * id, 500, 800, 1200, 1600 }));
-        cards.Add(Card("human", 1, false, new[] { 0, 300, 600, 900, 1200 }));
+        cards.Add(Card("human", 2, false, new[] { 0, 300, 600, 900, 1200 }));
         Add<store_sort_cards>(Make("cards", 0, 0), s => { s.cards = cards.ToArray(); s.offsetx = 3; s.paddingx = -6; });
         Back();
     }
