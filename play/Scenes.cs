@@ -360,7 +360,7 @@ public static class Scenes
         foreach (bool right in new[] { true, false })
         {
             float side = right ? -1 : 1;
-            var spawn = Make(right ? "spawn_right" : "spawn_left", 11 * side, -side);
+            var spawn = Make(right ? "spawn_right" : "spawn_left", 11 * side, side);
             var arrow = Make("arrow", -3 * side, 0, spawn);
             Picture(arrow, "arrow");
             Add<spawn_car>(spawn, s =>
@@ -370,7 +370,7 @@ public static class Scenes
                 s.speed_max = 1;
                 s.arrow = arrow.AddComponent<Animator>();
             });
-            Box(Make(right ? "end_car_right" : "end_car_left", -12.5f * side, -side, tag: "end_car"), 1, 0.8f);
+            Box(Make(right ? "end_car_right" : "end_car_left", -12.5f * side, side, tag: "end_car"), 1, 0.8f);
         }
 
         Picture(Make("score_heart", -7.6f, 4.4f, tag: "score_heart"), "heart");
@@ -386,7 +386,7 @@ public static class Scenes
         Add<AudioSource>(road, a => { a.clip = Sound("road"); a.loop = true; a.volume = 0.6f; }).Play();
         road.AddComponent<fone_road>();
         Spawner(prefabs, s => s.ingame = true);
-        var debug = Make("debug", 0, 0);
+        var debug = Make("debug", 0, 0, main);
         debug.AddComponent<debug_game>();
         debug.SetActive(false);
 

@@ -47,20 +47,23 @@ public abstract class Game : IDisposable
         Do($"click {p.x} {p.y}");
     }
 
-    // Sends on each person waiting at the curb when no car will be over their way while they are on its lane
-    // (the near lane, going right, in their first 1.7 s; the far lane, going left, from 1.2 s to 3.1 s).
+    // Sends on each person waiting at the curb when no car, nor one that a spawn arrow warns of, can be over their
+    // way while they are on its lane (the near lane, going right, in their first 1.7 s; the far one from 1.2 s to 3.1 s).
     protected static void Cross()
     {
         foreach (var h in All<human_control>().Where(h => h.state == 1 && Clear(h.transform.position.x)).ToList())
             Click(h.gameObject);
     }
 
-    static bool Clear(float x) => All<control_car>().All(c =>
-    {
-        float speed = Math.Max(Math.Abs(c.GetComponent<Rigidbody2D>().velocity.x), 3), at = c.transform.position.x;
-        float enter = (c.right ? x - 0.3f - (at + 1) : at - 1 - (x + 0.3f)) / speed, leave = enter + 2.6f / speed;
-        return c.right ? leave < 0 || enter > 1.7f : leave < 1.2f || enter > 3.1f;
-    });
+    static bool Clear(float x) => All<control_car>().Select(c => (c.right, c.transform.position.x, c.GetComponent<Rigidbody2D>().velocity.x))
+        .Concat(All<spawn_car>().Where(s => s.arrow.GetBool("on")).Select(s => (s.right, s.transform.position.x, 0f)))
+        .All(car =>
+        {
+            var (right, at, velocity) = car;
+            float gap = right ? x - 0.3f - (at + 1) : at - 1 - (x + 0.3f);
+            float enter = gap / 6, leave = (gap + 2.6f) / Math.Clamp(Math.Abs(velocity), 2.5f, 6);
+            return right ? leave < 0 || enter > 1.7f : leave < 1.2f || enter > 3.1f;
+        });
 
     // Plays on, sending people across safely, until the scene changes or the time is up.
     protected static void PlayOn(float seconds)
