@@ -43,7 +43,9 @@ public static class Play
                 Host.pressed = false;
                 Host.Frame();
                 break;
-            case "wait": Host.Run(float.Parse(target, CultureInfo.InvariantCulture)); break;
+            case "wait" when float.TryParse(target, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Host.Run(seconds);
+                break;
             case "show": Show(); break;
             default: Host.Print("commands: click T, press T, move T, release, wait S, show (T: X Y in pixels, or a name)"); break;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (namespace UnityEngine): screen, mouse, time, random numbers, saved prefs,
+// Stand-in for the Unity engine (namespace UnityEngine): screen, mouse, time, random numbers, maths, saved prefs,
 // scene loading, addresses and the WWW download.
 using System;
 using System.Collections.Generic;
@@ -34,6 +34,11 @@ namespace UnityEngine
         internal static System.Random numbers = new System.Random();
         public static int Range(int min, int max) => max > min ? numbers.Next(min, max) : min;
         public static float Range(float min, float max) => min + (float)numbers.NextDouble() * (max - min);
+    }
+
+    public static class Mathf
+    {
+        public static float Abs(float f) => Math.Abs(f);
     }
 
     // A plain key=value text file; its path is the setting UNITY_PLAYERPREFS (playerprefs.txt by default).

@@ -1,6 +1,7 @@
 // The jobs played in a level and on the results: waves, people, cars, combos and happiness, game over, pause,
 // results and achievements, and the rules they rest on.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,11 +12,16 @@ public class LevelTests : Game
     public void WavesOfTheLevelFileRunInOrderToTheResultsAndMakeTheRateMeDue()
     {
         Start();
+        CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
         Do("click easy", "wait 2");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         var waves = Find("main").GetComponents<wave>();
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, waves.Select(w => w.num_wave));
         Assert.Equal(new[] { 2, 3, 3, 4, 4, 5 }, waves.Select(w => w.count_humans));
+        Assert.Equal(new[] { 1, 1, 1.1f, 1.1f, 1.2f, 1.2f }, waves.Select(w => w.multspeed));
+        Assert.Equal((4.5f, 7f), (waves[2].density_min, waves[2].density_max));
         Assert.Equal(new[] { "human1", "human2" }, waves[0].humans.Select(h => h.name));
+        Assert.Equal("human4", waves[2].humans.Single().name);
         Assert.Equal("1", Text("number"));
         Do("wait 2");
         Assert.NotNull(Find("human"));
@@ -114,7 +120,14 @@ public class LevelTests : Game
     public void TenHeartsTurnTheLightsGreenForTenSeconds()
     {
         Start(wavesUrl: Serve("400:1,2,3,4,5,6,7"));
-        Do("click easy");
+        Do("click easy", "wait 0.1");
+        var heart = Object.Instantiate(All<cache_res>()[0].humans[0].GetComponent<human_control>().heart, new Vector3(-3.6f, 0.4f), new Quaternion());
+        Do("wait 0.02");
+        heart.SendMessage("destr");
+        Do("wait 0.1");
+        Assert.Equal((0, false), (game.happy, heart == null));
+        Do("wait 3");
+        Assert.Equal((1, true), (game.happy, heart == null));
         for (int i = 0; i < 6000 && Find("sem1") == null; i++) PlayOn(0.1f);
         Assert.True(int.Parse(Text("happy")) >= 10);
         Assert.True(game.bonus > 0);
@@ -181,11 +194,13 @@ public class LevelTests : Game
         Assert.Equal(2, Count("scene: level1"));
         Assert.Contains("analytics: Replay in game | Wave - 0 | level - norm | 1", Host.Output);
 
-        Do("wait 12", "click menu", "click mainmenu");
+        Do("wait 12");
+        Pin(5);
+        Do("click menu", "click mainmenu");
         Assert.Equal("main_menu", Host.Scene);
         Assert.True(game.score > 0);
         Host.Quit();
-        Assert.Equal(game.score + (int)(game.bonus * 1.3f), Saved()["moneyc"]);
+        Assert.Equal(game.score + (int)((game.bonus + 5 * 10) * 1.3f), Saved()["moneyc"]);
     }
 
     [Fact]

@@ -15,6 +15,8 @@ public class MenuTests : Game
         Assert.True(GameObject.FindGameObjectWithTag("services").GetComponent<AudioSource>().isPlaying);
         Assert.Contains("sound: menu_music", Host.Output);
         Assert.Contains("ads: initialize YOUR_UNITY_ADS_GAME_ID", Host.Output);
+        Do("wait", "wait a bit");
+        Assert.Equal(2, Host.Output.Count(l => l.StartsWith("commands: ")));
         Host.Quit();
         Assert.Equal((1, 1, 1), (Saved()["sound"], Saved()["music"], Saved()["first_run"]));
     }

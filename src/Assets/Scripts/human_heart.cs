@@ -20,7 +20,7 @@ public class human_heart : MonoBehaviour {
 		
 		target = null;
 		
-		maxl = target2.transform.position.x - transform.position.x + target2.transform.position.y - transform.position.y;
+		maxl = Mathf.Abs(target2.transform.position.x - transform.position.x) + Mathf.Abs(target2.transform.position.y - transform.position.y);
 		
 	}
 
@@ -30,7 +30,7 @@ public class human_heart : MonoBehaviour {
 		if (target!=null)
 		{
 
-			float l = target.transform.position.x - transform.position.x + target.transform.position.y - transform.position.y;
+			float l = Mathf.Abs(target.transform.position.x - transform.position.x) + Mathf.Abs(target.transform.position.y - transform.position.y);
 
 			if (l < 0)
 			{
@@ -69,7 +69,7 @@ public class human_heart : MonoBehaviour {
 		if (target == null)
 		{
 
-			float l = target2.transform.position.x - transform.position.x + target2.transform.position.y - transform.position.y;
+			float l = Mathf.Abs(target2.transform.position.x - transform.position.x) + Mathf.Abs(target2.transform.position.y - transform.position.y);
 
 			if (l < 0)
 			{

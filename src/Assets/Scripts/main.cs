@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 public static class game
 {
@@ -379,12 +380,12 @@ public class main : MonoBehaviour {
 						
 						int id = int.Parse(reader.GetAttribute("id"));
 
-						float mspeed = float.Parse(reader.GetAttribute("multspeed"));
+						float mspeed = float.Parse(reader.GetAttribute("multspeed"), CultureInfo.InvariantCulture);
 
 						int ch = int.Parse(reader.GetAttribute("ch"));
 
-						float d_min = float.Parse(reader.GetAttribute("dmin"));
-						float d_max = float.Parse(reader.GetAttribute("dmax"));
+						float d_min = float.Parse(reader.GetAttribute("dmin"), CultureInfo.InvariantCulture);
+						float d_max = float.Parse(reader.GetAttribute("dmax"), CultureInfo.InvariantCulture);
 
 						string h = reader.GetAttribute("h");
 						
@@ -513,7 +514,7 @@ public class main : MonoBehaviour {
 							else
 							{
 								_wave.humans = new GameObject[1];
-								_wave.humans[0] = humans[int.Parse(h[0].ToString())];
+								_wave.humans[0] = humans[int.Parse(h) - 1];
 								
 							}
 							
@@ -564,12 +565,12 @@ public class main : MonoBehaviour {
 						
 						int id = int.Parse(reader.GetAttribute("id"));
 						
-						float mspeed = float.Parse(reader.GetAttribute("multspeed"));
+						float mspeed = float.Parse(reader.GetAttribute("multspeed"), CultureInfo.InvariantCulture);
 						
 						int ch = int.Parse(reader.GetAttribute("ch"));
 						
-						float d_min = float.Parse(reader.GetAttribute("dmin"));
-						float d_max = float.Parse(reader.GetAttribute("dmax"));
+						float d_min = float.Parse(reader.GetAttribute("dmin"), CultureInfo.InvariantCulture);
+						float d_max = float.Parse(reader.GetAttribute("dmax"), CultureInfo.InvariantCulture);
 						
 						string h = reader.GetAttribute("h");
 						
@@ -701,7 +702,7 @@ public class main : MonoBehaviour {
 							else
 							{
 								_wave.humans = new GameObject[1];
-								_wave.humans[0] = humans[int.Parse(h[0].ToString())];
+								_wave.humans[0] = humans[int.Parse(h) - 1];
 								
 							}
 							

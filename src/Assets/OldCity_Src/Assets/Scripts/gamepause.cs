@@ -39,13 +39,13 @@ public class gamepause : MonoBehaviour {
         	     bonus+=(int)(game.bonus+game.happy*10);
 
         	     if (game.level=="level2")
-               	     bonus =(int)(game.bonus*1.2f);
+               	     bonus =(int)(bonus*1.2f);
 
          	     if (game.level=="level1")
-         	         bonus =(int)(game.bonus*1.3f);
+         	         bonus =(int)(bonus*1.3f);
 
                		  if (game.level=="level3")
-              	      bonus =(int)(game.bonus*1.4f);
+              	      bonus =(int)(bonus*1.4f);
 
                         int inn = game.score+bonus;
                 game.moneyc+=inn;
