@@ -216,7 +216,7 @@ public static class Scenes
         Add<text3d>(money, t => t.layer = "UI");
         Add<text3d>(title, t => t.layer = "UI");
         Spawner(prefabs, s => { s.ny = 3.4f; s.offsety = -0.9f; });
-        Make("scene_return", 0, 0).AddComponent<sceneretuen>();
+        Make("scene_return", 0, 0).AddComponent<scenereturn>();
     }
 
     // The achievement card: the icon, the title, the description and the ok mark, shown after its delay.
@@ -246,7 +246,7 @@ public static class Scenes
         set(s);
     });
 
-    static void Back() => Add<sceneretuen>(Button("back", -7, 4.3f), s => s.button = true);
+    static void Back() => Add<scenereturn>(Button("back", -7, 4.3f), s => s.button = true);
 
     static void Store()
     {
@@ -408,7 +408,7 @@ public static class Scenes
     {
         MainCamera();
         TextMesh Stat(string name, float y) => Label(Make(name, -6.5f, y), "");
-        Add<statisctisc>(Make("statisctisc", 0, 0), s =>
+        Add<statistics>(Make("statistics", 0, 0), s =>
         {
             s.tscore = Stat("score", 2);
             s.thappy = Stat("happy", 1);

@@ -60,7 +60,7 @@ public static class game
 
 	public static string revert_scene;
 	
-	public static bool conected_gsm;
+	public static bool connected_gsm;
 
 	public static bool sound;
 	

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class sceneretuen : MonoBehaviour
+public class scenereturn : MonoBehaviour
 {
     public bool button;
     // Use this for initialization

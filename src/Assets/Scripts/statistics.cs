@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class statisctisc : MonoBehaviour
+public class statistics : MonoBehaviour
 {
 
     public TextMesh tscore, thappy, tbonus, ttotal, tbestcore;
