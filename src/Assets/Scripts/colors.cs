@@ -28,7 +28,7 @@ public class colors : MonoBehaviour {
 		
 		if (t==0)
 		{
-			Color32 co =(Color32) GetComponent<SpriteRenderer>().color;
+			Color32 co = GetComponent<SpriteRenderer>().color;
 			alfa-=100*Time.deltaTime;
 			
 			GetComponent<SpriteRenderer>().color = new Color32(co.r,co.g,co.b,(byte)alfa);

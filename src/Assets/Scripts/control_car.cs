@@ -168,11 +168,8 @@ public class control_car : MonoBehaviour {
 		
 	{
 		
-			Vector3 mouse = Input.mousePosition;
-		
-			Vector3 ms = Camera.main.ScreenToWorldPoint(mouse);
+			Vector3 ms = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D  hi = Physics2D.Raycast(ms, Vector3.forward);
-			hi = Physics2D.Raycast(ms, Vector3.forward);
 			
 			if (hi.collider!=null)
 			if (hi.collider.gameObject == gameObject&&Input.GetMouseButtonDown(0))

@@ -35,8 +35,7 @@ public class gamepause : MonoBehaviour {
 						AudioSource.PlayClipAtPoint (aclick, Vector3.zero);
 					}
 	
-					 int bonus = 0;
-        	     bonus+=(int)(game.bonus+game.happy*10);
+					 int bonus = game.bonus+game.happy*10;
 
         	     if (game.level=="level2")
                	     bonus =(int)(bonus*1.2f);
@@ -47,8 +46,7 @@ public class gamepause : MonoBehaviour {
                		  if (game.level=="level3")
               	      bonus =(int)(bonus*1.4f);
 
-                        int inn = game.score+bonus;
-                game.moneyc+=inn;
+                        game.moneyc+=game.score+bonus;
                 	PlayerPrefs.SetInt("moneyc",game.moneyc);
 					
 					serv.playmainmenu();

@@ -130,7 +130,7 @@ public class human_control : MonoBehaviour {
 
 		game.way[way] = game.way[way] - 1;
 
-		Instantiate(blood,(Vector3)pos, new Quaternion());
+		Instantiate(blood,pos, new Quaternion());
 
 		DestroyObject(gameObject);
 		

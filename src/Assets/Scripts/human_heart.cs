@@ -32,11 +32,6 @@ public class human_heart : MonoBehaviour {
 
 			float l = Mathf.Abs(target.transform.position.x - transform.position.x) + Mathf.Abs(target.transform.position.y - transform.position.y);
 
-			if (l < 0)
-			{
-				l = l * -1;
-			}
-
 			l = l * 2;
 			
 			if (transform.position.x < target.transform.position.x)
@@ -70,11 +65,6 @@ public class human_heart : MonoBehaviour {
 		{
 
 			float l = Mathf.Abs(target2.transform.position.x - transform.position.x) + Mathf.Abs(target2.transform.position.y - transform.position.y);
-
-			if (l < 0)
-			{
-				l = l * -1;
-			}
 
 
 			if (transform.position.x < target2.transform.position.x)

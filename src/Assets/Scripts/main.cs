@@ -201,30 +201,26 @@ public class main : MonoBehaviour {
 					game.gameover = false;
 					game.waves = 0;
 
-					int bns = 0;
-
-					bns = bns + game.bonus;
-
-					bns = bns + (game.happy * 10);
+					int bns = game.bonus + (game.happy * 10);
 
 					if (game.level == "level2")
 					{
 
-						bns = (int)((float)bns * 1.2f);
+						bns = (int)(bns * 1.2f);
 
 					}
 
 					if (game.level == "level1")
 					{
 						
-						bns = (int)((float)bns * 1.3f);
+						bns = (int)(bns * 1.3f);
 						
 					}
 
 					if (game.level == "level3")
 					{
 						
-						bns = (int)((float)bns * 1.4f);
+						bns = (int)(bns * 1.4f);
 						
 					}
 
@@ -295,7 +291,7 @@ public class main : MonoBehaviour {
 			if (icombo == 3)
 			{
 
-				GameObject mc = (GameObject)Instantiate(combo_x3,combo_x3.transform.position,new Quaternion());
+				GameObject mc = Instantiate(combo_x3,combo_x3.transform.position,new Quaternion());
 				Destroy (mc, 3f);
 				game.x3++;
 			}
@@ -305,14 +301,14 @@ public class main : MonoBehaviour {
 				if (icombo == 4)
 				{
 
-					GameObject mc = (GameObject)Instantiate(combo_x4,combo_x4.transform.position,new Quaternion());
+					GameObject mc = Instantiate(combo_x4,combo_x4.transform.position,new Quaternion());
 					Destroy (mc, 3f);
 
 				}
 				if (icombo > 4)
 				{
 
-					GameObject mc = (GameObject)Instantiate(combo_excelent,combo_excelent.transform.position,new Quaternion());
+					GameObject mc = Instantiate(combo_excelent,combo_excelent.transform.position,new Quaternion());
 					Destroy (mc, 3f);
 
 				}

@@ -18,7 +18,7 @@ public class spawn_car : MonoBehaviour
         {
             if (num == 6 || num == 14 || num == 16 || num == 17)
             {
-                if (PlayerPrefs.GetInt(((num + 1 + 1000)).ToString() + "_locked") == 1)
+                if (PlayerPrefs.GetInt((num + 1 + 1000).ToString() + "_locked") == 1)
                 {
                     s = true;
                 }
@@ -35,7 +35,7 @@ public class spawn_car : MonoBehaviour
 
 
         GameObject par = car[num];
-        GameObject g = Instantiate(par, transform.position, new Quaternion()) as GameObject;
+        GameObject g = Instantiate(par, transform.position, new Quaternion());
         control_car c = g.GetComponent<control_car>();
         c.speed += Random.Range(speed_min, speed_max);
         c.state = "run";

@@ -40,7 +40,7 @@ public class spawner_acv_pre : MonoBehaviour {
 			{
 				if (i==game.id1||i==game.id2||i==game.id3)
 				{
-					GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*count),new Quaternion()) as GameObject;
+					GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*count),new Quaternion());
 					acv_id a = ins.GetComponent<acv_id>();
 					a.ico = sp_acv[acv[i].ico_number];
 					a.text = acv[i].text;
@@ -118,7 +118,7 @@ public class spawner_acv_pre : MonoBehaviour {
 			{
 				if (acv[i].finished == 0)
 				{
-					GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*count),new Quaternion()) as GameObject;
+					GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*count),new Quaternion());
 					acv_id a = ins.GetComponent<acv_id>();
 					a.ico = sp_acv[acv[i].ico_number];
 					a.text = acv[i].text;
@@ -147,7 +147,7 @@ public class spawner_acv_pre : MonoBehaviour {
 		{
 			for (int i=0;i<acv.Length;i++)
 			{
-				GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*i),new Quaternion()) as GameObject;
+				GameObject ins = Instantiate(pre_acv, new Vector3(0,ny + offsety*i),new Quaternion());
 				acv_id a = ins.GetComponent<acv_id>();
 				a.ico = sp_acv[acv[i].ico_number];
 				a.text = acv[i].text;
@@ -251,7 +251,7 @@ public class spawner_acv_pre : MonoBehaviour {
 						
 						if (acv[i].finished==1)
 						{
-							GameObject ins = Instantiate(pre_acv, new Vector3(-20,0),new Quaternion()) as GameObject;
+							GameObject ins = Instantiate(pre_acv, new Vector3(-20,0),new Quaternion());
 							acv_id a = ins.GetComponent<acv_id>();
 							a.ico = sp_acv[acv[i].ico_number];
 							a.text = acv[i].text;

@@ -64,7 +64,7 @@ public class wave : MonoBehaviour
             int current_way = Random.Range(0, game.ways);
             if (game.way[current_way] <= 1 && current_human < count_humans && Time.time > old_time)
             {
-                GameObject ch = Instantiate(humans[Random.Range(0, humans.Length)], control.way[current_way].transform.position, new Quaternion()) as GameObject;
+                GameObject ch = Instantiate(humans[Random.Range(0, humans.Length)], control.way[current_way].transform.position, new Quaternion());
                 ch.GetComponent<human_control>().way = current_way;
                 ch.transform.localScale = ch.transform.localScale * control.human_scale;
                 game.way[current_way]++;
