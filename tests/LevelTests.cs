@@ -1,4 +1,4 @@
-// The jobs played in a level and on the results: waves, people, cars, combos and happiness, game over, pause,
+// What is played in a level and on the results: waves, people, cars, combos and happiness, game over, pause,
 // results and achievements, and the rules they rest on.
 using System.Collections.Generic;
 using System.Globalization;

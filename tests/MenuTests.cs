@@ -1,4 +1,4 @@
-// The jobs played from the main menu: start-up, switches, scenes, achievements list, store, gift, rate me,
+// What is played from the main menu: start-up, switches, scenes, achievements list, store, gift, rate me,
 // exit and the screen layout.
 using System.Linq;
 using UnityEngine;
